@@ -258,6 +258,7 @@ namespace ADLockouts
             // 
             // tstbUser
             // 
+            this.tstbUser.AutoSize = false;
             this.tstbUser.Name = "tstbUser";
             this.tstbUser.Size = new System.Drawing.Size(150, 25);
             this.tstbUser.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tstbUser_KeyPress);
@@ -317,6 +318,7 @@ namespace ADLockouts
             // 
             // tstbNumDays
             // 
+            this.tstbNumDays.AutoSize = false;
             this.tstbNumDays.MaxLength = 3;
             this.tstbNumDays.Name = "tstbNumDays";
             this.tstbNumDays.Size = new System.Drawing.Size(25, 25);
