@@ -56,6 +56,11 @@ namespace ADLockouts
         public frmMain()
         {
             InitializeComponent();
+
+            // Mono lays a tool strip's text boxes out at their minimum width, so that is held at
+            // the designed width.
+            tstbUser.Control.MinimumSize = new System.Drawing.Size(150, 0);
+            tstbNumDays.Control.MinimumSize = new System.Drawing.Size(25, 0);
         }
 
         private void frmMain_Load(object sender, EventArgs e)
