@@ -268,8 +268,8 @@ namespace ADLockouts
                             string ParsedIP = aLine.Replace(SourceIP, "").Trim();
                             
                             int FindPos = ParsedIP.LastIndexOf(":");
-                            //do this in case someone adds a service pack that adds a 2nd :
-                            if (FindPos >= 0)
+                            //an IPv4 address written as IPv6 (::ffff:10.0.0.5) keeps its IPv4 part; other IPv6 addresses stay whole
+                            if (FindPos >= 0 && ParsedIP.IndexOf('.') > FindPos)
                             {
                                 ParsedIP = ParsedIP.Substring(FindPos + 1, ParsedIP.Length - FindPos - 1);
                             }
