@@ -1311,6 +1311,7 @@ namespace ADLockouts
                                                       // Add account to the global list..
                                                       //
                                                       thisAccountMachineQuery = new MachineQuery(new BasicMachine(machineEntry, true), OriginalAccountToSearch);
+                                                      thisAccountMachineQuery.AdminCreds = WMIHelper.FindWorkingAdminCredentials(machineEntry, AdminCreds) ?? thisAccountMachineQuery.AdminCreds;
                                                       lockoutSearch.MachineQueries.Add(thisAccountMachineQuery);
                                                   }
                                                   else

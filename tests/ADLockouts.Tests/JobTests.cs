@@ -52,6 +52,7 @@ namespace ADLockouts.Tests
         [Fact]
         public void ThisDomainSearchSummarisesTheAccountAndFillsTheDomainTree()
         {
+            Settings.Default.DeepAnalyseMachines = true;
             frmMain main = Gui.StartMain();
             Gui.Search(main, "CORP\\bob", frmMain.SearchMode.This_Domain_Only);
 
@@ -60,6 +61,8 @@ namespace ADLockouts.Tests
             Assert.Contains("CORP\\bob - 1 Domain controller found.", summary);
             Assert.Contains("CORP\\bob - Lockouts: 1    Bad Passwords: 1", summary);
             Assert.Contains("CORP\\bob - 1 Event Logs found...", summary);
+            Assert.Contains("WS01  (1 bad password events found)", summary);
+            Assert.NotNull(Gui.Tab(main, "WS01"));
 
             TreeNode dc = ((ctrlMachineSummary)Gui.Tab(main, "CORP").Controls[0]).tnDomain.Nodes.Cast<TreeNode>().Single();
             Assert.Equal("dc01.corp.example", dc.Text);
