@@ -1,18 +1,13 @@
-using System;
-using System.Windows.Forms;
-
 namespace ADLockouts
 {
-    public partial class pctrlEvent : UserControl
+    /// <summary>
+    /// One event in the same read-only text box as the user summary.
+    /// </summary>
+    public class pctrlEvent : ctrlUserSummary
     {
-        public pctrlEvent()
-        {
-            InitializeComponent();
-        }
-
         public void UpdateWithEventLog(ParsedForMachineEventLogEntry AEvent)
         {
-            tbEvent.Text = AEvent.ToString();
+            tbSummary.Text = AEvent.ToString();
         }
     }
 }
