@@ -115,13 +115,14 @@ namespace ADLockouts.Tests
             TreeNode bob = machine.tnUsers.Nodes.Cast<TreeNode>().Single();
             Assert.Equal("CORP\\bob", bob.Text);
             Assert.StartsWith("ID: 999 Started:", bob.Nodes[0].Text);
-            Assert.Equal("Z  \"\\\\fs01\\share\"", bob.Nodes[0].Nodes[0].Text);
+            Assert.Equal("Z  \"\\\\fs01\\share\" [STATIC]", bob.Nodes[0].Nodes[0].Text);
+            Assert.Equal(new[] { "SID: S-1-5-21-1-2-3-1104", "Local Profile: C:\\Users\\bob" }, bob.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.EndsWith("Machine: LAPTOP7 [Active]", bob.Nodes[1].Text);
             Assert.Equal("Map drives", machine.tnScheduledTasks.Nodes[0].Nodes[0].Text);
             Assert.Equal(new[] { "Bob Service", "Print Spooler" }, machine.tnServices.Nodes.Cast<TreeNode>().Select(n => n.Nodes[0].Text));
-            Assert.Equal(1, machine.tnEventLogSecurity.Nodes.Count);
-            Assert.Equal(1, machine.tnEventLogSystem.Nodes.Count);
-            Assert.Equal(1, machine.tnEventLogApplication.Nodes.Count);
+            Assert.Single(machine.tnEventLogSecurity.Nodes);
+            Assert.Single(machine.tnEventLogSystem.Nodes);
+            Assert.Single(machine.tnEventLogApplication.Nodes);
 
             machine.tvMain.SelectedNode = machine.tnServices.Nodes[0].Nodes[0];
             Assert.Equal("C:\\svc\\bob.exe", Gui.Get<pctrlService>(machine, "panelService").lblPath.Text);

@@ -54,7 +54,7 @@ namespace ADLockouts.Tests
             {
                 return "[LDAP DC=corp,DC=example]\nobjectClass=domainDNS\n"
                     + "[LDAP CN=CORP,CN=Partitions,CN=Configuration,DC=corp,DC=example]\nobjectClass=crossRef\ndnsRoot=corp.example\nnETBIOSName=CORP\n"
-                    + "[LDAP CN=Bob Smith,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=bob\ndisplayName=Bob Smith\npwdLastSet=" + FileTime(Now.AddDays(-20))
+                    + "[LDAP CN=Bob Smith,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=bob\nobjectSid=S-1-5-21-1-2-3-1104\ndisplayName=Bob Smith\npwdLastSet=" + FileTime(Now.AddDays(-20))
                     + "\nbadPwdCount=2\nbadPasswordTime=" + FileTime(BadPasswordTime) + "\nlockoutTime=" + FileTime(BadPasswordTime.AddSeconds(5)) + "\n"
                     + "[LDAP CN=Admin,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=admin\nuserPassword=Secret1\n"
                     + Event("Security", 4625, "An account failed to log on.\\n\\tLogon Type:\\t3\\n\\tAccount Name:\\tbob\\n\\tAccount Domain:\\tCORP\\n\\tSub Status:\\t0xC000006A\\n"
@@ -70,6 +70,8 @@ namespace ADLockouts.Tests
                     + "[Win32_LogonSession]\nLogonId=999\nLogonType=2\nStartTime=" + Dmtf(Now.AddHours(-3)) + "\n"
                     + "[Win32_LoggedOnUser]\nAntecedent=Win32_Account.Domain=\"CORP\",Name=\"bob\"\nDependent=Win32_LogonSession.LogonId=\"999\"\n"
                     + "[Win32_MappedLogicalDisk]\nSessionID=999\nName=Z:\nProviderName=\\\\\\\\fs01\\share\n"
+                    + "[REG HKLM\\SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\ProfileList\\S-1-5-21-1-2-3-1104]\nProfileImagePath=C:\\Users\\bob\n"
+                    + "[REG HKU\\S-1-5-21-1-2-3-1104\\Network\\Z]\nRemotePath=\\\\\\\\fs01\\share\n"
                     + "[Win32_Service]\nName=BobSvc\nCaption=Bob Service\nPathName=C:\\svc\\bob.exe\nStartName=CORP\\bob\nStartMode=Auto\nState=Running\nProcessId=1234\n"
                     + "[Win32_Service]\nName=Spooler\nCaption=Print Spooler\nStartName=LocalSystem\nStartMode=Disabled\nState=Stopped\n"
                     + "[TS]\nSessionId=2\nUserName=bob\nDomainName=CORP\nClientName=LAPTOP7\nConnectionState=Active\nLoginTime=" + Now.AddHours(-2).ToString("s") + "\n"
