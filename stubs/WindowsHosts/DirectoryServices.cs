@@ -97,7 +97,7 @@ namespace System.DirectoryServices
             if (HostSections == null)
                 throw new COMException("The network path was not found.", unchecked((int)0x80070035));
             if (Parts.Length < 2)
-                return new HostSection { Kind = "WinNT", Host = Parts[0] };
+                return new HostSection { Kind = "WinNT" };
             HostSection account = Ldap.LocalAccount(HostSections, Parts[1].Split(',')[0]);
             if (account == null)
                 throw new DirectoryServicesCOMException("The user name could not be found.", unchecked((int)0x800708AD));

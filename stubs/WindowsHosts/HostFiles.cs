@@ -12,7 +12,6 @@ namespace WindowsHosts
     /// <summary>One <c>[KIND argument]</c> section of a host file and its <c>name=value</c> lines.</summary>
     internal class HostSection
     {
-        public string Host;
         public string Kind;
         public string Argument;
         public List<KeyValuePair<string, string>> Values = new List<KeyValuePair<string, string>>();
@@ -59,11 +58,6 @@ namespace WindowsHosts
             return label;
         }
 
-        public static bool Exists(string MachineName)
-        {
-            return File.Exists(PathOf(HostName(MachineName)));
-        }
-
         /// <summary>The host's sections, or null when it has no file (the host cannot be reached).</summary>
         public static List<HostSection> Read(string MachineName)
         {
@@ -85,7 +79,6 @@ namespace WindowsHosts
                     int space = header.IndexOf(' ');
                     current = new HostSection
                     {
-                        Host = host,
                         Kind = space < 0 ? header : header.Substring(0, space),
                         Argument = space < 0 ? String.Empty : header.Substring(space + 1).Trim()
                     };

@@ -39,7 +39,7 @@ namespace System.Management
     public class ManagementScope
     {
         readonly string machineName;
-        internal List<HostSection> Host;
+        List<HostSection> host;
 
         /// <summary>Path in the form \\machine\namespace.</summary>
         public ManagementScope(string Path, ConnectionOptions Options)
@@ -53,8 +53,8 @@ namespace System.Management
 
         public void Connect()
         {
-            Host = HostFiles.Read(machineName);
-            if (Host == null)
+            host = HostFiles.Read(machineName);
+            if (host == null)
                 throw new COMException("The RPC server is unavailable. (" + machineName + ")", unchecked((int)0x800706BA));
             IsConnected = true;
         }
@@ -65,7 +65,7 @@ namespace System.Management
             {
                 if (!IsConnected)
                     Connect();
-                return Host;
+                return host;
             }
         }
     }
