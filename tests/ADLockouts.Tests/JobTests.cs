@@ -173,28 +173,26 @@ namespace ADLockouts.Tests
             Assert.True(loaded.hasBeenValidated && loaded.isValid);
         }
 
+        static void ChangeSettingsAndPress(frmMain Main, string Button)
+        {
+            Gui.WhenShown<frmSettings>(dialog =>
+            {
+                Gui.Get<CheckBox>(dialog, "cbAllowIPv6Addresses").Checked = true;
+                Gui.Get<TextBox>(dialog, "tbEventLogIDSearch").Text = "4625, 4740";
+                Gui.Get<NumericUpDown>(dialog, "nudEventLogSearchBufferSecs").Value = 90;
+                Gui.Get<Button>(dialog, Button).PerformClick();
+            });
+            Gui.Call(Main, "miMainSettingsSettings_Click", null, EventArgs.Empty);
+        }
+
         [Fact]
         public void SettingsDialogWritesBackAndSavesOnOkOnly()
         {
             frmMain main = Gui.StartMain();
-            Gui.WhenShown<frmSettings>(dialog =>
-            {
-                Gui.Get<CheckBox>(dialog, "cbAllowIPv6Addresses").Checked = true;
-                Gui.Get<TextBox>(dialog, "tbEventLogIDSearch").Text = "4625, 4740";
-                Gui.Get<NumericUpDown>(dialog, "nudEventLogSearchBufferSecs").Value = 90;
-                Gui.Get<Button>(dialog, "butCancel").PerformClick();
-            });
-            Gui.Call(main, "miMainSettingsSettings_Click", null, EventArgs.Empty);
+            ChangeSettingsAndPress(main, "butCancel");
             Assert.False(Settings.Default.AllowIPv6Addresses);
 
-            Gui.WhenShown<frmSettings>(dialog =>
-            {
-                Gui.Get<CheckBox>(dialog, "cbAllowIPv6Addresses").Checked = true;
-                Gui.Get<TextBox>(dialog, "tbEventLogIDSearch").Text = "4625, 4740";
-                Gui.Get<NumericUpDown>(dialog, "nudEventLogSearchBufferSecs").Value = 90;
-                Gui.Get<Button>(dialog, "butOK").PerformClick();
-            });
-            Gui.Call(main, "miMainSettingsSettings_Click", null, EventArgs.Empty);
+            ChangeSettingsAndPress(main, "butOK");
             Settings.Default.Reload();
             Assert.True(Settings.Default.AllowIPv6Addresses);
             Assert.Equal("4625,4740", Settings.Default.EventLogIDSearch);
