@@ -745,7 +745,8 @@ namespace ADLockouts
 
                                                                                                         if (newAccount != null)
                                                                                                         {
-                                                                                                            lockoutSearch.FoundUserAccounts.Add(newAccount);
+                                                                                                            lock (lockoutSearch.FoundUserAccounts)
+                                                                                                                lockoutSearch.FoundUserAccounts.Add(newAccount);
                                                                                                         }
 
                                                                                                         if (System.Threading.Interlocked.Decrement(ref remainingAccountsToSearch) == 0)
@@ -822,7 +823,8 @@ namespace ADLockouts
 
                                                                                                         if (domainControllers != null)
                                                                                                         {
-                                                                                                            lockoutSearch.DomainControllers.Add(domainControllers);
+                                                                                                            lock (lockoutSearch.DomainControllers)
+                                                                                                                lockoutSearch.DomainControllers.Add(domainControllers);
                                                                                                         }
 
                                                                                                         if (System.Threading.Interlocked.Decrement(ref remainingAccountsToSearch) == 0)
@@ -929,7 +931,9 @@ namespace ADLockouts
 
                                                       System.Threading.ThreadPool.QueueUserWorkItem((a) =>
                                                                                                         {
-                                                                                                            lockoutSearch.BadPasswordOrLockouts.AddRange(LockoutSearch.FindBadPasswordOrLockoutsAgainstAccount(thdc, thDCs.Credential));
+                                                                                                            List<BadPasswordOrLockout> found = LockoutSearch.FindBadPasswordOrLockoutsAgainstAccount(thdc, thDCs.Credential);
+                                                                                                            lock (lockoutSearch.BadPasswordOrLockouts)
+                                                                                                                lockoutSearch.BadPasswordOrLockouts.AddRange(found);
                                                                                                             if (System.Threading.Interlocked.Decrement(ref remainingDCsToQuery) == 0)
                                                                                                             {
                                                                                                                 mreFindBadPasswordsOnEachDc.Set();
@@ -1179,7 +1183,8 @@ namespace ADLockouts
                                                                                                                                                                                      eventLogs);
                                                                                                                     gui.AddDebugSummaryText("Found " + newData.Count + " entries on " +
                                                                                                                                             thbadpwd.DomainController);
-                                                                                                                    lockoutSearch.ParsedDCEventLogs.AddRange(newData);
+                                                                                                                    lock (lockoutSearch.ParsedDCEventLogs)
+                                                                                                                        lockoutSearch.ParsedDCEventLogs.AddRange(newData);
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
