@@ -88,18 +88,22 @@ namespace ADLockouts
 			string un = Environment.UserName.ToLower();
 			string lc = dn + "\\" + un;
 			bool FoundLocalCreds = false;
-			foreach (BasicCredential bc in CredentialsToTry)
+			// Search threads share the caller's list, so the look and the append are made under its lock.
+			lock (CredentialsToTry)
 			{
-				if (bc.NTUserName == lc)
+				foreach (BasicCredential bc in CredentialsToTry)
 				{
-					FoundLocalCreds = true;
-					break;
+					if (bc.NTUserName == lc)
+					{
+						FoundLocalCreds = true;
+						break;
+					}
 				}
+				// Appends the current user last, so supplied credentials are always tried first; note
+				// this adds to the caller's list.
+				if (!FoundLocalCreds)
+					CredentialsToTry.Add(new BasicCredential(Environment.UserDomainName + @"\" + Environment.UserName, "", true));//add local user
 			}
-			// Appends the current user last, so supplied credentials are always tried first; note
-			// this adds to the caller's list.
-			if (!FoundLocalCreds)
-				CredentialsToTry.Add(new BasicCredential(Environment.UserDomainName + @"\" + Environment.UserName, "", true));//add local user
 
 			foreach (BasicCredential Credential in CredentialsToTry)
 			{
