@@ -58,9 +58,12 @@ namespace ADLockouts
             InitializeComponent();
 
             // Mono lays a tool strip's text boxes out at their minimum width, so that is held at
-            // the designed width.
+            // the designed width. Mono's TextBox also puts the caret past the end of the text when a
+            // click lands on the text's last pixel, and throws at the next key, so a click into Num
+            // Days selects its number for the keys to replace.
             tstbUser.Control.MinimumSize = new System.Drawing.Size(150, 0);
             tstbNumDays.Control.MinimumSize = new System.Drawing.Size(25, 0);
+            tstbNumDays.Control.MouseUp += (s, e) => tstbNumDays.SelectAll();
         }
 
         private void frmMain_Load(object sender, EventArgs e)

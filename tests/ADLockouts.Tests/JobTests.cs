@@ -206,14 +206,20 @@ namespace ADLockouts.Tests
             frmMain main = Gui.StartMain();
             ToolStripTextBox numDays = Gui.Get<ToolStripTextBox>(main, "tstbNumDays");
 
-            KeyPressEventArgs letter = new KeyPressEventArgs('a'), digit = new KeyPressEventArgs('7');
-            Gui.Call(main, "tstbNumDays_KeyPress", numDays, letter);
-            Gui.Call(main, "tstbNumDays_KeyPress", numDays, digit);
-            Assert.True(letter.Handled);
-            Assert.False(digit.Handled);
-            numDays.Text = "7";
-            Assert.Equal(7, Settings.Default.NumDaysPreviousToSearch);
-            numDays.Text = "";
+            // From a number set in code, as the settings load sets it: a click at every pixel across
+            // the box, each on another row than the last so that none reads as a double click, then
+            // 7, Backspace, 5 and a letter.
+            TextBox box = numDays.TextBox;
+            for (int x = 0; x < box.Width; x++)
+            {
+                numDays.Text = "1";
+                Gui.Click(box, x, x % 2 == 0 ? 2 : box.Height - 3);
+                Gui.Type(box, "7\b5a");
+                Assert.Equal("5", numDays.Text);
+                Assert.Equal(5, Settings.Default.NumDaysPreviousToSearch);
+            }
+            Gui.Click(box, 1, 2);
+            Gui.Type(box, "\b");
             Gui.Call(main, "tstbNumDays_Leave", numDays, EventArgs.Empty);
             Assert.Equal("0", numDays.Text);
             Assert.Equal(0, Settings.Default.NumDaysPreviousToSearch);

@@ -127,6 +127,25 @@ namespace ADLockouts.Tests
             throw new MissingMemberException(Target.GetType().Name, Name);
         }
 
+        /// <summary>A left click at that point of the control, as its window receives one.</summary>
+        public static void Click(Control Target, int X, int Y)
+        {
+            Send(Target, 0x201, 1, X | Y << 16);  // WM_LBUTTONDOWN
+            Send(Target, 0x202, 0, X | Y << 16);  // WM_LBUTTONUP
+        }
+
+        /// <summary>Types the characters into the control, as its window receives typed keys.</summary>
+        public static void Type(Control Target, string Keys)
+        {
+            foreach (char c in Keys)
+                Send(Target, 0x102, c, 0);  // WM_CHAR
+        }
+
+        static void Send(Control Target, int Msg, int WParam, int LParam)
+        {
+            Call(Target, "WndProc", Message.Create(Target.Handle, Msg, (IntPtr)WParam, (IntPtr)LParam));
+        }
+
         /// <summary>Runs the action on the first open form of that type once it shows, e.g. a modal dialog.</summary>
         public static void WhenShown<T>(Action<T> Act) where T : Form
         {
