@@ -191,9 +191,9 @@ namespace ADLockouts
 
 		public static ManagementObject QueryObject(ManagementScope Scope, string Query)
 		{
-			// Enumerates every result and keeps the last; a null or empty result throws rather
-			// than returning null.
-			return WMIHelper.Query(Scope, Query).Cast<ManagementObject>().Last();
+			// Enumerates every result and keeps the last; a null or empty result gives null.
+			ManagementObjectCollection Results = WMIHelper.Query(Scope, Query);
+			return Results == null ? null : Results.Cast<ManagementObject>().LastOrDefault();
 		}
 
 		public static object GetMOObject(ManagementObject MO, string PropertyName)

@@ -47,6 +47,12 @@ namespace ADLockouts.Tests
             Assert.Equal("Secret1", admin.Password);
             Assert.True(admin.isValid);
             Assert.True(Gui.Get<ToolStripButton>(main, "tsbutPlay").Enabled);
+
+            // This machine's WMI gives no Win32_ComputerSystem: the load still ends.
+            TestHosts.Use("localhost", "[Win32_NTDomain]\nName=Domain: CORP\n", "dc01", TestHosts.Dc01);
+            main = Gui.StartMain();
+            Assert.Null(Gui.Get<WMI_Win32_ComputerSystem>(main, "WMIComputerSystem").ManagementObject);
+            Assert.True(Gui.Get<ToolStripButton>(main, "tsbutPlay").Enabled);
         }
 
         [Fact]
