@@ -107,8 +107,7 @@ namespace ADLockouts
 
 			foreach (BasicCredential Credential in CredentialsToTry)
 			{
-				// Always probes with a two second timeout, whatever WMITimeOutSecs was passed.
-				if (WMIHelper.CanAccessWMIWithCredential(MachineName, Credential, 2))
+				if (WMIHelper.CanAccessWMIWithCredential(MachineName, Credential, WMITimeOutSecs))
 					return Credential;
 			}
 			return null;
