@@ -534,7 +534,7 @@ namespace ADLockouts
                             // WMI values win; the Terminal Services id and time are used only to
                             // fill what WMI left empty.
                             if (timeStarted == DateTime.MinValue)
-                                timeStarted = loggedOn.TSSessionInfo.SessionInfo.LoginTime.Value;
+                                timeStarted = loggedOn.TSSessionInfo.SessionInfo.LoginTime ?? DateTime.MinValue;
                             if (loggedOn.Data_Win32_LogonSession == null)
                                 imageKeySession = "sessionRemote";
                         }

@@ -342,7 +342,7 @@ namespace ADLockouts
                             Session.TSSessionInfo = TsSession;
                             Session.Data_Win32_LogonSession = new WMI_Win32_LogonSession();
                             Session.Data_Win32_LogonSession.LogonID = TsSession.SessionInfo.SessionId;
-                            Session.Data_Win32_LogonSession.LogonTime = TsSession.SessionInfo.LoginTime.Value;
+                            Session.Data_Win32_LogonSession.LogonTime = TsSession.SessionInfo.LoginTime ?? DateTime.MinValue;
                             Session.Data_Win32_LogonSession.LogonType = WMI_LogonType.Terminal_Services_10;
 
                             LoggedOnUserSessions.Add(Session);

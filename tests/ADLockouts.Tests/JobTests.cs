@@ -118,12 +118,13 @@ namespace ADLockouts.Tests
             Gui.Pump(() => !worker.IsAlive);
 
             ctrlMachineSummary machine = (ctrlMachineSummary)tabs.TabPages[0].Controls[0];
-            TreeNode bob = machine.tnUsers.Nodes.Cast<TreeNode>().Single();
-            Assert.Equal("CORP\\bob", bob.Text);
+            Assert.Equal(new[] { "CORP\\bob", "CORP\\carol" }, machine.tnUsers.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            TreeNode bob = machine.tnUsers.Nodes[0];
             Assert.StartsWith("ID: 999 Started:", bob.Nodes[0].Text);
             Assert.Equal("Z  \"\\\\fs01\\share\" [STATIC]", bob.Nodes[0].Nodes[0].Text);
             Assert.Equal(new[] { "SID: S-1-5-21-1-2-3-1104", "Local Profile: C:\\Users\\bob" }, bob.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.EndsWith("Machine: LAPTOP7 [Active]", bob.Nodes[1].Text);
+            Assert.Equal("ID: 3 Machine: LAPTOP8 [Disconnected]", machine.tnUsers.Nodes[1].Nodes[0].Text);
             Assert.Equal("Map drives", machine.tnScheduledTasks.Nodes[0].Nodes[0].Text);
             Assert.Equal(new[] { "Bob Service", "Print Spooler" }, machine.tnServices.Nodes.Cast<TreeNode>().Select(n => n.Nodes[0].Text));
             Assert.Single(machine.tnEventLogSecurity.Nodes);

@@ -74,6 +74,7 @@ namespace ADLockouts.Tests
                     + "[REG HKU\\S-1-5-21-1-2-3-1104\\Network\\Z]\nRemotePath=\\\\\\\\fs01\\share\n"
                     + "[Win32_Service]\nName=BobSvc\nCaption=Bob Service\nPathName=C:\\svc\\bob.exe\nStartName=CORP\\bob\nStartMode=Auto\nState=Running\nProcessId=1234\n"
                     + "[Win32_Service]\nName=Spooler\nCaption=Print Spooler\nStartName=LocalSystem\nStartMode=Disabled\nState=Stopped\n"
+                    + "[TS]\nSessionId=3\nUserName=carol\nDomainName=CORP\nClientName=LAPTOP8\nConnectionState=Disconnected\n"
                     + "[TS]\nSessionId=2\nUserName=bob\nDomainName=CORP\nClientName=LAPTOP7\nConnectionState=Active\nLoginTime=" + Now.AddHours(-2).ToString("s") + "\n"
                     + "[TASK]\nName=Map drives\nUserId=CORP\\bob\nLastRunTime=" + Now.AddHours(-2).ToString("s") + "\nTrigger=Logon,00:30:00,True\nAction=Execute,C:\\scripts\\map.cmd\n"
                     + Event("Security", 4625, "An account failed to log on.\\n\\tAccount Name:\\tbob\\n\\tSub Status:\\t0xC000006A")
