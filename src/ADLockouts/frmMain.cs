@@ -1177,8 +1177,8 @@ namespace ADLockouts
                                                                                                                         // and a filter of which event types we are searching for
                                                                                                                         eventCodeString,
                                                                                                                         // and the account to filter
-                                                                                                                        "(Message like '%" +
-                                                                                                                        EscapeWqlString(thbadpwd.Credential.UserNamePart) + "%') and " + theTimeQuery);
+                                                                                                                        WMIHelper.AddWMIExtraParamsToSearchString("(Message like '%" +
+                                                                                                                        EscapeWqlString(thbadpwd.Credential.UserNamePart) + "%')", theTimeQuery, "and"));
 
                                                                                                                     List<ParsedForMachineEventLogEntry> newData =
                                                                                                                         ParsedForMachineEventLogEntry.FromManagementObjectCollection(thbadpwd.Credential,

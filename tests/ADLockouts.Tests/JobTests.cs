@@ -78,6 +78,10 @@ namespace ADLockouts.Tests
 
             Gui.Search(main, "CORP\\nobody", frmMain.SearchMode.This_Domain_Only);
             Assert.Contains("No user accounts found.", Gui.Summary(main));
+
+            // A controller that keeps no time for the bad password: its events are asked for without one.
+            Gui.Search(main, "CORP\\eve", frmMain.SearchMode.This_Domain_Only);
+            Assert.Contains("CORP\\eve - 1 Event Logs found...", Gui.Summary(main));
         }
 
         [Fact]

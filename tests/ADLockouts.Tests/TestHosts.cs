@@ -56,9 +56,11 @@ namespace ADLockouts.Tests
                     + "[LDAP CN=CORP,CN=Partitions,CN=Configuration,DC=corp,DC=example]\nobjectClass=crossRef\ndnsRoot=corp.example\nnETBIOSName=CORP\n"
                     + "[LDAP CN=Bob Smith,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=bob\nobjectSid=S-1-5-21-1-2-3-1104\ndisplayName=Bob Smith\npwdLastSet=" + FileTime(Now.AddDays(-20))
                     + "\nbadPwdCount=2\nbadPasswordTime=" + FileTime(BadPasswordTime) + "\nlockoutTime=" + FileTime(BadPasswordTime.AddSeconds(5)) + "\n"
+                    + "[LDAP CN=Eve,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=eve\nbadPwdCount=1\n"
                     + "[LDAP CN=Admin,CN=Users,DC=corp,DC=example]\nobjectClass=user\nsAMAccountName=admin\nuserPassword=Secret1\n"
                     + Event("Security", 4625, "An account failed to log on.\\n\\tLogon Type:\\t3\\n\\tAccount Name:\\tbob\\n\\tAccount Domain:\\tCORP\\n\\tSub Status:\\t0xC000006A\\n"
-                        + "\\tWorkstation Name:\\tWS01\\n\\tSource Network Address:\\t-\\n\\tLogon Process:\\tNtLmSsp");
+                        + "\\tWorkstation Name:\\tWS01\\n\\tSource Network Address:\\t-\\n\\tLogon Process:\\tNtLmSsp")
+                    + Event("Security", 4625, "An account failed to log on.\\n\\tAccount Name:\\teve");
             }
         }
 
