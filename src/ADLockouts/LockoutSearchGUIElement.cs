@@ -222,8 +222,9 @@ namespace ADLockouts
                                 );
                                 domainControllerTreeNode.Nodes.Add(badPasswordTreeNode);
                             }
+                            // Each entry adds the events that were found for its own account on this controller.
                             foreach (ADLockouts.ParsedForMachineEventLogEntry pfm in LockoutSearch.ParsedDCEventLogs)
-                                if (string.Compare(pfm.MachineName, bpl.DomainController, true) == 0)
+                                if (string.Compare(pfm.MachineName, bpl.DomainController, true) == 0 && pfm.Credential == bpl.Credential)
                                 {
                                     TreeNode dateTN = null;
                                     // This compares with the clock at the moment it runs, so in

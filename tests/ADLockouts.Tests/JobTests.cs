@@ -90,11 +90,14 @@ namespace ADLockouts.Tests
             Settings.Default.DiscoveredDomains.Add("OTHER,\\\\DC9");
             frmMain main = Gui.StartMain();
             main.AdminCreds.Add(new BasicCredential("CORP\\admin", "Secret1", false));
+            main.AdminCreds.Add(new BasicCredential("corp.example\\admin", "Secret1", false));
 
             Gui.Search(main, "bob", frmMain.SearchMode.Admin_Domains);
             string summary = Gui.Summary(main);
             Assert.Contains("●  CORP\\bob", summary);
             Assert.Contains("●  " + Environment.UserDomainName.ToUpper() + "\\bob", summary);
+            // CORP.EXAMPLE\bob is the same account on the same controller: each domain tab shows the event once.
+            Assert.Single(((ctrlMachineSummary)Gui.Tab(main, "CORP").Controls[0]).tnDomain.Nodes[0].Nodes[0].Nodes[0].Nodes);
 
             Gui.Search(main, "bob", frmMain.SearchMode.All_Domains);
             summary = Gui.Summary(main);
