@@ -168,9 +168,9 @@ namespace ADLockouts
 
                 try
                 {
-                    // A nested worker runs the six lookups in parallel. The merge below reads
+                    // A nested worker runs the eight lookups in parallel. The merge below reads
                     // their lists directly after RunChildThreads, so it relies on that call
-                    // returning only once all six are filled.
+                    // returning only once all eight are filled.
                     AbortableBackgroundWorkerWithChildThreadCaps Worker2 = new AbortableBackgroundWorkerWithChildThreadCaps();
                     Worker2.ResetChildThreads();
 
@@ -181,6 +181,8 @@ namespace ADLockouts
                     List<RegistryProfileInfo> _registryProfiles = new List<RegistryProfileInfo>();
                     List<WMI_Win32_UserProfile> _userProfiles = new List<WMI_Win32_UserProfile>();
                     ManagementObjectCollection _loggedOnUsers = null;
+                    ManagementObjectCollection _sessionProcesses = null;
+                    ManagementObjectCollection _processes = null;
 
 
                     //this is the important one
@@ -217,6 +219,22 @@ namespace ADLockouts
                     {
                         _loggedOnUsers = WMIHelper.Query(
                             Machine.MachineName, AdminCreds, "select * from Win32_LoggedOnUser", "root\\cimv2", 5);
+                    }));
+
+
+                    // Win32_SessionProcess ties each process to its logon session, and the process
+                    // carries the number of the Terminal Services session it runs in.
+                    Worker2.CreateChildThreadNoStart(new ChildThreadMethod(delegate()
+                    {
+                        _sessionProcesses = WMIHelper.Query(
+                            Machine.MachineName, AdminCreds, "select * from Win32_SessionProcess", "root\\cimv2", 5);
+                    }));
+
+
+                    Worker2.CreateChildThreadNoStart(new ChildThreadMethod(delegate()
+                    {
+                        _processes = WMIHelper.Query(
+                            Machine.MachineName, AdminCreds, "select * from Win32_Process", "root\\cimv2", 5);
                     }));
 
 
@@ -305,10 +323,18 @@ namespace ADLockouts
                             }
 
 
-                            //extend it with the terminal services info
+                            //extend it with the terminal services info: the session that a process of
+                            //this logon session runs in
+                            int TsSessionId = -1;
+                            if (_sessionProcesses != null && _processes != null)
+                                foreach (ManagementObject ObjSessionProcess in _sessionProcesses)
+                                    if (ObjSessionProcess.Properties["Antecedent"].Value.ToString().ToLower().Contains(String.Format("logonid=\"{0}\"", LogonSession.LogonID.ToString())))
+                                        foreach (ManagementObject ObjProcess in _processes)
+                                            if (ObjSessionProcess.Properties["Dependent"].Value.ToString().ToLower().Contains(String.Format("handle=\"{0}\"", WMIHelper.GetMOString(ObjProcess, "Handle"))))
+                                                TsSessionId = WMIHelper.GetMOInt(ObjProcess, "SessionId");
                             foreach (var TsSession in _tsSessions)
                             {
-                                if (TsSession.SessionInfo.SessionId == Session.Data_Win32_LogonSession.LogonID)
+                                if (TsSession.SessionInfo.SessionId == TsSessionId)
                                 {
                                     Session.TSSessionInfo = TsSession;
                                     break;

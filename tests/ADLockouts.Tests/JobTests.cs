@@ -128,6 +128,7 @@ namespace ADLockouts.Tests
             Assert.Equal(new[] { "CORP\\bob", "CORP\\carol" }, machine.tnUsers.Nodes.Cast<TreeNode>().Select(n => n.Text));
             TreeNode bob = machine.tnUsers.Nodes[0];
             Assert.StartsWith("ID: 999 Started:", bob.Nodes[0].Text);
+            Assert.EndsWith(" [Active]", bob.Nodes[0].Text);
             Assert.Equal("Z  \"\\\\fs01\\share\" [STATIC]", bob.Nodes[0].Nodes[0].Text);
             Assert.Equal(new[] { "SID: S-1-5-21-1-2-3-1104", "Local Profile: C:\\Users\\bob" }, bob.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.EndsWith("Machine: LAPTOP7 [Active]", bob.Nodes[1].Text);
