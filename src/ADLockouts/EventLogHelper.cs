@@ -154,12 +154,12 @@ namespace ADLockouts
 
         public string WMIFrom
         {
-            get { return From.ToString();}
+            get { return ManagementDateTimeConverter.ToDmtfDateTime(From);}
         }
 
         public string WMITo
         {
-            get { return To.ToString();}
+            get { return ManagementDateTimeConverter.ToDmtfDateTime(To);}
         }
     }
 }

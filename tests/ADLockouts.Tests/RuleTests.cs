@@ -91,10 +91,10 @@ namespace ADLockouts.Tests
             Assert.Equal("((EventCode=4625) or (EventCode=4740))", EventLogHelper.BuildEventCodeStringFromCommaString("4625,,4740"));
             Assert.Equal("", EventLogHelper.BuildEventCodeStringFromCommaString(" "));
 
-            DateTime from = new DateTime(2026, 12, 13, 10, 0, 0), to = from.AddMinutes(1);
-            Assert.Equal("((T >= '" + from + "'))", EventLogHelper.BuildTimeStringFromSearchTime("T", new SearchTime(from, DateTime.MinValue)));
+            DateTime from = new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc), to = from.AddMinutes(1);
+            Assert.Equal("((T >= '20261213100000.000000+000'))", EventLogHelper.BuildTimeStringFromSearchTime("T", new SearchTime(from, DateTime.MinValue)));
             Assert.Null(EventLogHelper.BuildTimeStringFromSearchTime(" ", new SearchTime(from, to)));
-            string both = "((T >= '" + from + "') and (T <= '" + to + "'))";
+            string both = "((T >= '20261213100000.000000+000') and (T <= '20261213100100.000000+000'))";
             Assert.Equal("(" + both + " or " + both + ")", EventLogHelper.BuildTimeStringFromSearchTimeList("T", new List<SearchTime> { new SearchTime(from, to), new SearchTime(from, to) }));
             Assert.Equal("()", EventLogHelper.BuildTimeStringFromSearchTimeList("T", new List<SearchTime>()));
         }
