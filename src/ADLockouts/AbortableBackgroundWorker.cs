@@ -16,6 +16,9 @@ namespace ADLockouts {
 				// This reports the run as cancelled rather than failed.
 				e.Cancel = true; //We must set Cancel property to true!
 				Thread.ResetAbort(); //Prevents ThreadAbortException propagation
+			} finally {
+				// The thread goes back to its pool, so an Abort after the work has ended leaves it alone.
+				workerThread = null;
 			}
 		}
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Settings = ADLockouts.Properties.Settings;
@@ -208,6 +210,27 @@ namespace ADLockouts.Tests
             List<BadPasswordOrLockout> local = LockoutSearch.FindBadPasswordOrLockoutsAgainstAccount(Environment.MachineName, new BasicCredential(".\\carol", "", false));
             Assert.Equal(new[] { BadPasswordOrLockoutType.BadPassword, BadPasswordOrLockoutType.Lockout }, local.Select(b => b.EntryType).ToArray());
             Assert.All(local, b => Assert.Equal(DateTime.MinValue, b.EventTime));
+        }
+
+        [Fact]
+        public void AbortAfterTheWorkHasEndedLeavesItsThreadAlone()
+        {
+            AbortableBackgroundWorker worker = new AbortableBackgroundWorker();
+            bool workEnded = false, laterWorkEnded = false;
+            Thread thread = new Thread(() =>
+            {
+                Gui.Call(worker, "OnDoWork", new DoWorkEventArgs(null));
+                workEnded = true;
+                Thread.Sleep(300);
+                laterWorkEnded = true;
+            });
+            thread.Start();
+            while (!workEnded)
+                Thread.Sleep(10);
+
+            worker.Abort();
+            thread.Join();
+            Assert.True(laterWorkEnded);
         }
 
         [Fact]
