@@ -40,7 +40,10 @@ namespace ADLockouts {
 				}
 
 				if( (DNSHostEntry.AddressList != null) && (DNSHostEntry.AddressList.Length > 0) ) {
-					if( string.Compare(IP.ToString(), DNSHostEntry.AddressList[0].ToString(), true) == 0 ) {
+					if( IP == null ) {
+						// A host name takes the first address it resolves to.
+						IP = DNSHostEntry.AddressList[0];
+					} else if( string.Compare(IP.ToString(), DNSHostEntry.AddressList[0].ToString(), true) == 0 ) {
 						IP = DNSHostEntry.AddressList[0];
 						this.MachineName = IP.ToString();
 						NetBIOSName = this.MachineName;
