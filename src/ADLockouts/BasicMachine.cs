@@ -30,6 +30,10 @@ namespace ADLockouts {
 				_SplitFQDNandFillNetBIOSandDNSfield(this.MachineName);
 			}
 
+			if( !DNSLookup ) {
+				return;
+			}
+
 			// Any lookup failure leaves DNSHostEntry null and keeps the values set above.
 			try {
 				DNSHostEntry = Dns.GetHostEntry(this.MachineName);
