@@ -403,8 +403,8 @@ namespace ADLockouts
         {
             List<ParsedForMachineEventLogEntry> Logs = new List<ParsedForMachineEventLogEntry>();
 
-            // Any exception ends the loop. Entries built before it are returned and the rest are
-            // skipped.
+            // An entry that cannot be parsed is left out and the rest are still read; an error
+            // while enumerating ends the loop, and the entries built before it are returned.
             try
             {
 
@@ -412,7 +412,8 @@ namespace ADLockouts
             {
                 foreach (ManagementObject O in C)
                 {
-                    Logs.Add(new ParsedForMachineEventLogEntry(Credential, MachineName, O));
+                    try { Logs.Add(new ParsedForMachineEventLogEntry(Credential, MachineName, O)); }
+                    catch { }
                 }
             }
 

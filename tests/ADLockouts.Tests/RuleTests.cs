@@ -135,10 +135,10 @@ namespace ADLockouts.Tests
         }
 
         [Fact]
-        public void AnUnparsableEventEndsTheListAtThatEntry()
+        public void AnUnparsableEventIsLeftOutOfTheList()
         {
             List<ParsedForMachineEventLogEntry> events = ParsedEvents("(EventCode=4625) or (EventCode=4740)");
-            Assert.Equal(new[] { "An account failed to log on.", "Logon failure." }, events.Select(e => e.Parsed_FirstLineOfMessage));
+            Assert.Equal(new[] { "An account failed to log on.", "Logon failure.", "After the unparsable one." }, events.Select(e => e.Parsed_FirstLineOfMessage));
         }
 
         [Fact]
