@@ -430,7 +430,9 @@ namespace ADLockouts
 
                     ProfileInfo.SIDstr = Subkey;
 
-                    ProfileInfo.SID = new SecurityIdentifier(ProfileInfo.SIDstr);
+                    // A key that is not a SID, such as a profile's .bak copy, is passed over.
+                    try { ProfileInfo.SID = new SecurityIdentifier(ProfileInfo.SIDstr); }
+                    catch { continue; }
 
                     object[] InParamsForSzValue = new Object[4];
                     InParamsForSzValue[0] = (UInt32)0x80000002;// HKLM
