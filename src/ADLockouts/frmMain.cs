@@ -266,14 +266,15 @@ namespace ADLockouts
         }
 
         /// <summary>
-        /// Whitespace-only text is ignored, so the stored number keeps its last value until the box
-        /// is left.
+        /// Whitespace-only text, or pasted text that is not a number, is ignored, so the stored
+        /// number keeps its last value; an empty box becomes 0 when it is left.
         /// </summary>
         private void tstbNumDays_TextChanged(object sender, EventArgs e)
         {
-            if (!String.IsNullOrWhiteSpace(tstbNumDays.Text))
+            int NumDays;
+            if (!String.IsNullOrWhiteSpace(tstbNumDays.Text) && int.TryParse(tstbNumDays.Text, out NumDays))
             {
-                Properties.Settings.Default.NumDaysPreviousToSearch = int.Parse(tstbNumDays.Text);
+                Properties.Settings.Default.NumDaysPreviousToSearch = NumDays;
             }
         }
 
