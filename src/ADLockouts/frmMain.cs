@@ -742,10 +742,13 @@ namespace ADLockouts
                                               int remainingAccountsToSearch = accountsToSearchOn.Count;
                                               foreach (BasicCredential anAccount in accountsToSearchOn)
                                               {
+                                                  // Per-iteration copy, for the same closure reason as
+                                                  // the DC loop below.
+                                                  BasicCredential thAccount = anAccount;
                                                   System.Threading.ThreadPool.QueueUserWorkItem((a) =>
                                                                                                     {
                                                                                                         FoundUserAccountInformation newAccount =
-                                                                                                            LockoutSearch.FindUserAccount(anAccount);
+                                                                                                            LockoutSearch.FindUserAccount(thAccount);
 
                                                                                                         if (newAccount != null)
                                                                                                         {
@@ -820,10 +823,13 @@ namespace ADLockouts
                                               int remainingAccountsToSearch = lockoutSearch.FoundUserAccounts.Count;
                                               foreach (FoundUserAccountInformation anAccountInformation in lockoutSearch.FoundUserAccounts)
                                               {
+                                                  // Per-iteration copy, for the same closure reason as
+                                                  // the DC loop below.
+                                                  FoundUserAccountInformation thAccountInformation = anAccountInformation;
                                                   System.Threading.ThreadPool.QueueUserWorkItem((a) =>
                                                                                                     {
                                                                                                         DomainControllers domainControllers = LockoutSearch.FindUserAccountDomainControllers(
-                                                                                                        anAccountInformation.Credential);
+                                                                                                        thAccountInformation.Credential);
 
                                                                                                         if (domainControllers != null)
                                                                                                         {
