@@ -131,9 +131,9 @@ namespace ADLockouts
             // Both CR and LF are separators, so CRLF pairs and blank lines leave no empty entries.
             string[] lines = Message.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string aLine;
-            foreach (string ALine in lines)
+            foreach (string messageLine in lines)
             {
-                aLine = ALine;
+                aLine = messageLine;
                 if (!string.IsNullOrWhiteSpace(aLine))
                 {
                     // Only the first leading tab becomes a bullet, and deeper indents keep their
@@ -161,11 +161,11 @@ namespace ADLockouts
             string aLine;
 
             #region Message Parsing
-            foreach (string ALine in lines)
+            foreach (string messageLine in lines)
             {
                 // Tabs become spaces before trimming, so label matching ignores the message's
                 // indentation.
-                aLine = ALine.Replace("\t", " ").Trim();
+                aLine = messageLine.Replace("\t", " ").Trim();
                 // Keeps the first line that is not blank after trimming, and later lines never
                 // replace it.
                 if (string.IsNullOrWhiteSpace(Parsed_FirstLineOfMessage))

@@ -119,9 +119,9 @@ namespace ADLockouts
                 {
                     ctrlMachineSummary ctrlMachineSummary = new ctrlMachineSummary(m);
                     ctrlMachineSummary.Tag = m;
-                    TabPage filterTabPage = _CreateTabPage(ctrlMachineSummary, m.Machine.NetBIOSName, tpImageIndexes.Machine);
-                    filterTabPage.Tag = m;
-                    TabControl.TabPages.Add(filterTabPage);
+                    TabPage machineTabPage = _CreateTabPage(ctrlMachineSummary, m.Machine.NetBIOSName, tpImageIndexes.Machine);
+                    machineTabPage.Tag = m;
+                    TabControl.TabPages.Add(machineTabPage);
                 }
             }
         }
@@ -454,9 +454,9 @@ namespace ADLockouts
                 List<ScheduledTask> tasks = new List<ScheduledTask>();
                 // A task with a blank user name is shown as "None" but still matched on the real
                 // empty value below.
-                string userNameList = string.IsNullOrWhiteSpace(userName) ? "None" : userName;
+                string userNameTitle = string.IsNullOrWhiteSpace(userName) ? "None" : userName;
                 TreeNode userTreeNode = _CreateTreeNode(
-                    userNameList,
+                    userNameTitle,
                     "User",
                     tasks
                 );
@@ -554,7 +554,7 @@ namespace ADLockouts
                             imageKeySession,
                             loggedOn
                         );
-                        bool APawned = false;
+                        bool hasStaticDrive = false;
                         foreach (LoggedOnUserSessionMappedDrive loggedOnDrive in loggedOn.MappedDrives)
                         {
                             // The drive letter is padded to three characters so paths line up, for
@@ -569,7 +569,7 @@ namespace ADLockouts
                             );
                             sessionTreeNode.Nodes.Add(driveTreeNode);
                             if (loggedOnDrive.isStatic)
-                                APawned = true;
+                                hasStaticDrive = true;
                         }
 
                         TreeNode infoTreeNode = _CreateTreeNode(
@@ -595,7 +595,7 @@ namespace ADLockouts
 
                         // A session with a static mapped drive is expanded, and so is its user, so
                         // it is easy to spot.
-                        if (APawned)
+                        if (hasStaticDrive)
                         {
                             sessionTreeNode.Expand();
                             autoExpand = true;
@@ -644,8 +644,8 @@ namespace ADLockouts
             // An evtType with no case leaves tnEvents null and returns here before events is used.
             if (tnEvents == null)
                 return;
-            TreeNode tnEventLogApplication = new TreeNode();
-            tnEventLogApplication.Tag = events;
+            TreeNode tnEventEntries = new TreeNode();
+            tnEventEntries.Tag = events;
             foreach (ParsedForMachineEventLogEntry evt in events)
             {
                 string message = string.Join(Environment.NewLine, evt.Message.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
@@ -655,9 +655,9 @@ namespace ADLockouts
                     message
                 );
                 child.Tag = evt;
-                tnEventLogApplication.Nodes.Add(child);
+                tnEventEntries.Nodes.Add(child);
             }
-            _CloneTreeNodeOnlyChanges(tnEventLogApplication.Nodes, tnEvents.Nodes);
+            _CloneTreeNodeOnlyChanges(tnEventEntries.Nodes, tnEvents.Nodes);
             tnEvents.Tag = events;
             tnEvents.Expand();
             tnEvents.ExpandAll();

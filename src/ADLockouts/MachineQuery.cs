@@ -93,17 +93,17 @@ namespace ADLockouts
                     //filter by concrete user
                     if (ShouldGetOnlyUserInfo)
                     {
-                        List<ScheduledTask> _List = new List<ScheduledTask>();
+                        List<ScheduledTask> userTasks = new List<ScheduledTask>();
                         foreach (var SchedTask in ScheduledTasks)
                         {
                             // This is a case-insensitive substring match on the user part,
                             // ignoring the domain. "bob" also keeps tasks that run as "bobby".
                             if (SchedTask.Credentials.UserNamePart.ToLower().IndexOf(UserInterstedIn.UserNamePart.ToLower()) >= 0)
                             {
-                                _List.Add(SchedTask);
+                                userTasks.Add(SchedTask);
                             }
                         }
-                        ScheduledTasks = _List;
+                        ScheduledTasks = userTasks;
                     }
                     gui.PeformCommands(() => gui.MachineUpdate_Tasks(this));
                 }

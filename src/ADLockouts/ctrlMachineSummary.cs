@@ -393,11 +393,11 @@ namespace ADLockouts
                             panelTask.lvActions.Items.Clear();
                             try
                             {
-                                foreach (ScheduledTaskAction trigger in task.Actions)
+                                foreach (ScheduledTaskAction action in task.Actions)
                                 {
-                                    ListViewItem lvItem = new ListViewItem(trigger.Type.ToString());
-                                    lvItem.SubItems.Add(trigger.ActionStr);
-                                    lvItem.Tag = trigger;
+                                    ListViewItem lvItem = new ListViewItem(action.Type.ToString());
+                                    lvItem.SubItems.Add(action.ActionStr);
+                                    lvItem.Tag = action;
 
                                     panelTask.lvActions.Items.Add(lvItem);
                                 }

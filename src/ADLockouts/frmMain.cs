@@ -520,10 +520,10 @@ namespace ADLockouts
         {
             get
             {
-                var binWorkers = from bgw in LockoutSearchWorkers
-                                 where bgw.IsBusy == true
-                                 select bgw;
-                return binWorkers.Count() > 0;
+                var busyWorkers = from bgw in LockoutSearchWorkers
+                                  where bgw.IsBusy == true
+                                  select bgw;
+                return busyWorkers.Count() > 0;
             }
         }
 
@@ -793,14 +793,14 @@ namespace ADLockouts
                                               str = aUserAccount.Credential.NTUserName;
                                               if (!String.IsNullOrWhiteSpace(aUserAccount.DisplayName))
                                               {
-                                                  string dev = aUserAccount.DisplayName;
-                                                  if (!String.IsNullOrWhiteSpace(dev))
+                                                  string details = aUserAccount.DisplayName;
+                                                  if (!String.IsNullOrWhiteSpace(details))
                                                   {
-                                                      dev += @" - ";
+                                                      details += @" - ";
                                                   }
-                                                  dev += " Pwd Last Set '" + (aUserAccount.PasswordLastSet.ToString()) + "'";
+                                                  details += " Pwd Last Set '" + (aUserAccount.PasswordLastSet.ToString()) + "'";
 
-                                                  str += " - (" + dev.Trim() + ")";
+                                                  str += " - (" + details.Trim() + ")";
                                               }
                                               gui.AddSummaryText(2, str, true);
                                           }
