@@ -614,10 +614,10 @@ namespace ADLockouts
             // Labels are left-aligned in 10 characters so the colons line up.
             text.AppendLine(string.Format("{0,-10} : {1}", "EventCode", EventCode.ToString()));
             text.AppendLine(string.Format("{0,-10} : {1}", "Time", TimeGenerated.ToString()));
-            text.AppendLine(string.Format("{0,-10} : {1}", "LogFile", LogFile.ToString()));
-            text.AppendLine(string.Format("{0,-10} : {1}", "Source", SourceName.ToString()));
-            text.AppendLine(string.Format("{0,-10} : {1}", "Failure?", Parsed_FailureCodeStr.ToString()));
-            text.AppendLine(string.Format("{0,-10} : {1}", "Machine", EffectiveMachineName.ToString()));
+            text.AppendLine(string.Format("{0,-10} : {1}", "LogFile", LogFile));
+            text.AppendLine(string.Format("{0,-10} : {1}", "Source", SourceName));
+            text.AppendLine(string.Format("{0,-10} : {1}", "Failure?", Parsed_FailureCodeStr));
+            text.AppendLine(string.Format("{0,-10} : {1}", "Machine", EffectiveMachineName));
             text.AppendLine(string.Format("{0,-10} : {1}", "User", Parsed_Credential.NTUserName));
             text.AppendLine("Event Message...");
             text.Append(GetFormattedMessage());

@@ -71,9 +71,7 @@ namespace ADLockouts
 
             // Win32_NTLogEvent lives in root\cimv2, so this namespace must stay in step with the
             // class name in the query.
-            ManagementObjectCollection mgmObjCollection = WMIHelper.Query(MachineName, Creds, SearchString, "root\\cimv2", 5);
-
-            return mgmObjCollection;
+            return WMIHelper.Query(MachineName, Creds, SearchString, "root\\cimv2", 5);
         }
 
 

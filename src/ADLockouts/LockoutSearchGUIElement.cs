@@ -137,7 +137,7 @@ namespace ADLockouts
                 return;
 
             List<string> domains = new List<string>();
-            foreach (ADLockouts.BadPasswordOrLockout bpl in LockoutSearch.BadPasswordOrLockouts)
+            foreach (BadPasswordOrLockout bpl in LockoutSearch.BadPasswordOrLockouts)
                 if (domains.IndexOf(bpl.Credential.DomainPart) < 0)
                     domains.Add(bpl.Credential.DomainPart);
 
@@ -223,7 +223,7 @@ namespace ADLockouts
                                 domainControllerTreeNode.Nodes.Add(badPasswordTreeNode);
                             }
                             // Each entry adds the events that were found for its own account on this controller.
-                            foreach (ADLockouts.ParsedForMachineEventLogEntry pfm in LockoutSearch.ParsedDCEventLogs)
+                            foreach (ParsedForMachineEventLogEntry pfm in LockoutSearch.ParsedDCEventLogs)
                                 if (string.Compare(pfm.MachineName, bpl.DomainController, true) == 0 && pfm.Credential == bpl.Credential)
                                 {
                                     TreeNode dateTN = null;
@@ -378,7 +378,7 @@ namespace ADLockouts
             if (machineWinControl == null)
                 return;
             List<string> list = new List<string>();
-            foreach (ADLockouts.WMI_Win32_Service s in m.Data_Win32_Service)
+            foreach (WMI_Win32_Service s in m.Data_Win32_Service)
             {
                 // Services with no account are grouped under an empty key; keys are lower-cased so
                 // the same account in different case is grouped once.
@@ -386,10 +386,10 @@ namespace ADLockouts
                 if (list.IndexOf(key) < 0)
                     list.Add(key);
             }
-            list.Sort(new Comparison<string>((x, y) => x.CompareTo(y)));
+            list.Sort((x, y) => x.CompareTo(y));
             // Sorts the query's own list in place, so the order also changes for every other
             // reader of Data_Win32_Service.
-            m.Data_Win32_Service.Sort(new Comparison<WMI_Win32_Service>((x, y) => x.Caption.CompareTo(y.Caption)));
+            m.Data_Win32_Service.Sort((x, y) => x.Caption.CompareTo(y.Caption));
             {
                 TreeNode tnUsers = new TreeNode();
                 foreach (string startName in list)
@@ -403,7 +403,7 @@ namespace ADLockouts
                         "User",
                         services
                     );
-                    foreach (ADLockouts.WMI_Win32_Service s in m.Data_Win32_Service)
+                    foreach (WMI_Win32_Service s in m.Data_Win32_Service)
                         if (string.Compare(s.StartName, startName, true) == 0)
                         {
                             TreeNode serviceTreeNode = _CreateTreeNode(
@@ -441,14 +441,14 @@ namespace ADLockouts
             TreeNode tnScheduledTasks = new TreeNode();
             tnScheduledTasks.Tag = m.ScheduledTasks;
             List<string> list = new List<string>();
-            foreach (ADLockouts.ScheduledTask t in m.ScheduledTasks)
+            foreach (ScheduledTask t in m.ScheduledTasks)
             {
                 if (list.IndexOf(t.Credentials.NTUserName) < 0)
                     list.Add(t.Credentials.NTUserName);
             }
-            list.Sort(new Comparison<string>((x, y) => x.CompareTo(y)));
+            list.Sort((x, y) => x.CompareTo(y));
             // Sorts the query's list in place, the same as for services.
-            m.ScheduledTasks.Sort(new Comparison<ScheduledTask>((x, y) => x.Name.CompareTo(y.Name)));
+            m.ScheduledTasks.Sort((x, y) => x.Name.CompareTo(y.Name));
             foreach (string userName in list)
             {
                 List<ScheduledTask> tasks = new List<ScheduledTask>();
@@ -460,7 +460,7 @@ namespace ADLockouts
                     "User",
                     tasks
                 );
-                foreach (ADLockouts.ScheduledTask t in m.ScheduledTasks)
+                foreach (ScheduledTask t in m.ScheduledTasks)
                     if (t.Credentials.NTUserName == userName)
                     {
                         string imageKey = (t.Enabled ? "Task" : "TaskDisabled");
@@ -492,7 +492,7 @@ namespace ADLockouts
                 if (userList.IndexOf(loggedOn.Credential.NTUserName) < 0)
                     userList.Add(loggedOn.Credential.NTUserName);
             }
-            userList.Sort(new Comparison<string>((x, y) => x.CompareTo(y)));
+            userList.Sort((x, y) => x.CompareTo(y));
             foreach (string userName in userList)
             {
                 List<LoggedOnUserSession> sessions = new List<LoggedOnUserSession>();

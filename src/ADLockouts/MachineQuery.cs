@@ -270,8 +270,6 @@ namespace ADLockouts
                                     User = Part[1] + "\\" + Part[3];
                                     break;
                                 }
-                                else
-                                    Part = null;
                             }
                         }
 

@@ -49,8 +49,6 @@ namespace ADLockouts
 			}
 			catch
 			{
-				connection = null;
-				scope = null;
 				return null;
 			}
 		}
@@ -169,8 +167,7 @@ namespace ADLockouts
 			{
 				ObjectQuery oQuery = new ObjectQuery(Query);
 				ManagementObjectSearcher oSearcher = new ManagementObjectSearcher(Scope, oQuery);
-				ManagementObjectCollection Results = oSearcher.Get();
-				return Results;
+				return oSearcher.Get();
 			}
 			catch
 			{

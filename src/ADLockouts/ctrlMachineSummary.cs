@@ -287,8 +287,6 @@ namespace ADLockouts
                                 lvItem.Tag = s;
 
                                 panelServices.lvList.Items.Add(lvItem);
-
-                                cred = null;
                             }
 
                             foreach (ColumnHeader ch in panelServices.lvList.Columns)
